@@ -431,6 +431,7 @@ public class mainGameScript : MonoBehaviour
 		if (gameSettings.powerClick >= gameSettings.clickBonusLimit)
 		{
 			gameUI.clickBonusButton.interactable = false;
+			return;
 		}
 		
 		// The price uses powerClick before it doubles: at powerClick 4 and priceClick 500 this
