@@ -219,7 +219,7 @@ public class mainGameScript : MonoBehaviour
 		
 		// The bonus price doubles with each purchase because powerClick doubles: with priceClick
 		// 500 it costs 500, then 1000, 2000, 4000.
-		if (gameSettings.totalClick >= (gameSettings.priceClick * gameSettings.powerClick))
+		if (gameSettings.totalClick >= (gameSettings.priceClick * gameSettings.powerClick) && gameSettings.powerClick < gameSettings.clickBonusLimit)
 		{
 			// The unlock sound plays only on the change from locked to unlocked, not on every
 			// frame the player can afford the bonus.
@@ -231,7 +231,7 @@ public class mainGameScript : MonoBehaviour
 			
 			gameUI.clickBonusButton.interactable = true;
 		}
-		else if (gameSettings.totalClick < (gameSettings.priceClick * gameSettings.powerClick))
+		else if (gameSettings.totalClick < (gameSettings.priceClick * gameSettings.powerClick) || gameSettings.powerClick >= gameSettings.clickBonusLimit)
 		{
 			gameUI.clickBonusButton.interactable = false;
 		}
@@ -285,7 +285,7 @@ public class mainGameScript : MonoBehaviour
 			gameUI.infoGames.text = "hai potenziato ulteriormente i tuoi click. dacci dentro!";
 		}
 		
-		if (gameSettings.powerClick == 10 && gameMsg == false)
+		if (gameSettings.powerClick == 8 && gameMsg == false)
 		{
 			gameMsg = true;
 			gameUI.infoGames.text = "usura quel dito, usuralo!";
@@ -317,7 +317,7 @@ public class mainGameScript : MonoBehaviour
 		
 		if (gameSettings.currentFactor1 >= gameSettings.minFactor1ForNext)
 		{
-			gameUI.factor2.interactable = true;
+			gameUI.factor2.interactable = gameSettings.currentFactor2 < gameSettings.factorLimit;
 			// GameObject.Find only returns active objects, so once the cover is hidden this branch
 			// is skipped and the unlock window and sound fire once per unlock instead of every
 			// frame.
@@ -332,7 +332,7 @@ public class mainGameScript : MonoBehaviour
 		
 		if (gameSettings.currentFactor2 >= gameSettings.minFactor2ForNext)
 		{
-			gameUI.factor3.interactable = true;
+			gameUI.factor3.interactable = gameSettings.currentFactor3 < gameSettings.factorLimit;
 			if (GameObject.Find(gameUI.factor3.name + "/cover") != null)
 			{ 
 				GameObject.Find(gameUI.factor3.name + "/cover").gameObject.SetActive(false);
@@ -344,7 +344,7 @@ public class mainGameScript : MonoBehaviour
 		
 		if (gameSettings.currentFactor3 >= gameSettings.minFactor3ForNext)
 		{
-			gameUI.factor4.interactable = true;
+			gameUI.factor4.interactable = gameSettings.currentFactor4 < gameSettings.factorLimit;
 			if (GameObject.Find(gameUI.factor4.name + "/cover") != null)
 			{
 				GameObject.Find(gameUI.factor4.name + "/cover").gameObject.SetActive(false);
@@ -356,7 +356,7 @@ public class mainGameScript : MonoBehaviour
 		
 		if (gameSettings.currentFactor4 >= gameSettings.minFactor4ForNext)
 		{
-			gameUI.factor5.interactable = true;
+			gameUI.factor5.interactable = gameSettings.currentFactor5 < gameSettings.factorLimit;
 			if (GameObject.Find(gameUI.factor5.name + "/cover") != null)
 			{
 				GameObject.Find(gameUI.factor5.name + "/cover").gameObject.SetActive(false);
@@ -368,7 +368,7 @@ public class mainGameScript : MonoBehaviour
 		
 		if (gameSettings.currentFactor5 >= gameSettings.minFactor5ForNext)
 		{
-			gameUI.factor6.interactable = true;
+			gameUI.factor6.interactable = gameSettings.currentFactor6 < gameSettings.factorLimit;
 			if (GameObject.Find(gameUI.factor6.name + "/cover") != null)
 			{
 				GameObject.Find(gameUI.factor6.name + "/cover").gameObject.SetActive(false);
@@ -380,7 +380,7 @@ public class mainGameScript : MonoBehaviour
 		
 		if (gameSettings.currentFactor6 >= gameSettings.minFactor6ForNext)
 		{
-			gameUI.factor7.interactable = true;
+			gameUI.factor7.interactable = gameSettings.currentFactor7 < gameSettings.factorLimit;
 			if (GameObject.Find(gameUI.factor7.name + "/cover") != null)
 			{
 				GameObject.Find(gameUI.factor7.name + "/cover").gameObject.SetActive(false);

@@ -4,6 +4,7 @@ using UnityEngine.UI;
 public class triggerDetector : MonoBehaviour 
 {
     public bool canStay = true;
+    private int overlaps;
 
     void Awake()
     {
@@ -30,10 +31,15 @@ public class triggerDetector : MonoBehaviour
         canStay = false;
     }
 
+    void OnTriggerEnter (Collider col)
+    {
+        overlaps++;
+    }
+
     void OnTriggerExit(Collider col)
     {
-        // Any single collider leaving resets this to true, even while another collider still
-        // overlaps, until that one's next stay callback.
-        canStay = true;
+        // canStay turns back to true only once the last overlapping collider has left.
+        overlaps--;
+        canStay = overlaps == 0;
     }
 }

@@ -316,7 +316,11 @@ namespace UnityEngine
 					Vector3 a = boxes[i].transform.position;
 					Vector3 b = boxes[j].transform.position;
 					bool overlap = System.Math.Abs(a.x - b.x) < 1 && System.Math.Abs(a.y - b.y) < 1 && System.Math.Abs(a.z - b.z) < 1;
-					if (overlap) touching.Add((boxes[i], boxes[j]));
+					if (overlap && touching.Add((boxes[i], boxes[j])))
+					{
+						Send(boxes[i].gameObject, "OnTriggerEnter", boxes[j]);
+						Send(boxes[j].gameObject, "OnTriggerEnter", boxes[i]);
+					}
 					if (overlap || touching.Remove((boxes[i], boxes[j])))
 					{
 						string message = overlap ? "OnTriggerStay" : "OnTriggerExit";

@@ -146,6 +146,7 @@ public class gameTests
 		}
 		Assert.Equal(4, settings.powerClick);
 		Assert.Equal(8500f, settings.totalClick);
+		Assert.False(scene.game.gameUI.clickBonusButton.IsInteractable());
 	}
 	
 	[Fact]
