@@ -662,15 +662,11 @@ public class mainGameScript : MonoBehaviour
 	
 	public void GiveMeGift()
 	{
-		int giftProb = 0;
-		
-		if (giftProb == 0) {
-			// The gift is a random float amount between 300 and 2000, shown rounded to whole
-			// euros.
-			float giftRandomize = Random.Range(300f, 2000f);
-			gameSettings.totalClick += giftRandomize;
-			gameUI.msgBoxLabel.text = "Hai ricevuto " + giftRandomize.ToString("F0") + " € in regalo!";
-		}
+		// The gift is a random float amount between 300 and 2000, shown rounded to whole
+		// euros.
+		float giftAmount = Random.Range(300f, 2000f);
+		gameSettings.totalClick += giftAmount;
+		gameUI.msgBoxLabel.text = "Hai ricevuto " + giftAmount.ToString("F0") + " € in regalo!";
 		
 		transform.GetComponent<AudioSource>().clip = audioSettings.giftUnlock;
 		transform.GetComponent<AudioSource>().Play();
